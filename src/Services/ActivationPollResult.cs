@@ -1,0 +1,11 @@
+namespace Privitix.VendorPortal.WebChat.TrayNotifier.Services;
+
+public enum ActivationPollResult
+{
+    Pending,
+    Activated,
+    Revoked,
+    SecretMismatch,
+    NotFound,
+    Error
+}
