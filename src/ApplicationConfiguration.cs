@@ -1,0 +1,13 @@
+namespace Privitix.VendorPortal.WebChat.TrayNotifier;
+
+/// <summary>
+/// Generato solo da .NET 6+: su net48 lo teniamo qui.
+/// </summary>
+internal static class ApplicationConfiguration
+{
+    public static void Initialize()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+    }
+}

@@ -1,0 +1,65 @@
+using Privitix.VendorPortal.WebChat.TrayNotifier.Localization;
+using Privitix.VendorPortal.WebChat.TrayNotifier.Services;
+
+namespace Privitix.VendorPortal.WebChat.TrayNotifier.UI;
+
+public class SetupWizardForm : Form
+{
+    private readonly AppSettings _settings;
+    internal readonly TextBox _webApiUrl = new() { Width = 400 }, _tenant = new() { Width = 400 }, _polling = new();
+
+    public SetupWizardForm(AppSettings settings)
+    {
+        _settings = settings;
+        Text = Strings.WizardTitle;
+        AutoSize = true;
+        StartPosition = FormStartPosition.CenterScreen;
+        _webApiUrl.Text = settings.WebApiUrl;
+        _tenant.Text = settings.Tenant;
+        _polling.Text = settings.PollingIntervalSeconds.ToString();
+        var save = new Button { Text = Strings.WizardSaveButton, AutoSize = true };
+        var cancel = new Button { Text = Strings.WizardCancelButton, AutoSize = true, DialogResult = DialogResult.Cancel };
+        save.Click += (_, _) => OnSave();
+        var buttons = new FlowLayoutPanel { AutoSize = true };
+        buttons.Controls.AddRange(new Control[] { save, cancel });
+        var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true };
+        layout.Controls.AddRange(new Control[]
+        {
+            Caption(Strings.WizardIntro), Caption(Strings.WizardWebApiLabel), _webApiUrl,
+            Caption(Strings.WizardTenantLabel), _tenant, Caption(Strings.WizardPollingLabel), _polling, buttons
+        });
+        Controls.Add(layout);
+
+        static Label Caption(string text) => new() { Text = text, AutoSize = true, MaximumSize = new Size(400, 0) };
+        AcceptButton = save;
+        CancelButton = cancel;
+    }
+
+    /// <summary>
+    /// Valida e salva; null se salvato, altrimenti titolo e messaggio dell'errore.
+    /// </summary>
+    internal (string Title, string Message)? TrySave()
+    {
+        var url = _webApiUrl.Text.Trim();
+        var tenant = _tenant.Text.Trim();
+        if (url.Length == 0 || tenant.Length == 0)
+            return (Strings.WizardIncompleteTitle, Strings.WizardIncompleteMessage);
+        if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
+            return (Strings.WizardInvalidUrlTitle, Strings.WizardInvalidUrlMessage);
+        if (!int.TryParse(_polling.Text.Trim(), out var seconds) || seconds < 10)
+            return (Strings.WizardPollingInvalidTitle, Strings.WizardPollingInvalidMessage);
+        _settings.WebApiUrl = url;
+        _settings.Tenant = tenant;
+        _settings.PollingIntervalSeconds = seconds;
+        ConfigStore.Save(_settings);
+        return null;
+    }
+
+    private void OnSave()
+    {
+        if (TrySave() is not { } error)
+            DialogResult = DialogResult.OK;
+        else
+            MessageBox.Show(this, error.Message, error.Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+    }
+}
