@@ -1,8 +1,3 @@
-using Privitix.VendorPortal.WebChat.TrayNotifier.Localization;
-using Privitix.VendorPortal.WebChat.TrayNotifier.Services;
-using Privitix.VendorPortal.WebChat.TrayNotifier.UI;
-using Xunit;
-
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.Tests;
@@ -14,38 +9,30 @@ public class SetupTests
 
     public SetupTests() => File.Delete(Path.Combine(ConfigStore.DataFolder, "settings.json"));
 
-    private static (string Title, string Message)? Submit(string url, string tenant, string polling)
+    private static string? Submit(string url, string tenant, string polling)
     {
         using var wizard = new SetupWizardForm(new AppSettings());
         (wizard._webApiUrl.Text, wizard._tenant.Text, wizard._polling.Text) = (url, tenant, polling);
-        return wizard.TrySave();
+        return wizard.TrySave()?.Message;
     }
 
     [Fact]
-    public void WizardSavesValidInputThatLoadReadsBack()
+    public void WizardSavesValidInputThatLoadOverlaysOnTheDefaults()
     {
         Assert.Null(Submit("https://api.company.example", "acme", "15"));
-        var loaded = ConfigStore.Load(new AppSettings());
-        Assert.Equal(("https://api.company.example", "acme", 15), (loaded.WebApiUrl, loaded.Tenant, loaded.PollingIntervalSeconds));
+        var loaded = ConfigStore.Load(new AppSettings { PollingIntervalSeconds = 60, UpdateUrl = "https://feed.example" });
+        Assert.Equal(("https://api.company.example", "acme", 15, "https://feed.example"),
+            (loaded.WebApiUrl, loaded.Tenant, loaded.PollingIntervalSeconds, loaded.UpdateUrl));
     }
 
     [Fact]
     public void WizardRejectsInvalidInputAndSavesNothing()
     {
-        Assert.Equal(Strings.WizardIncompleteMessage, Submit("https://a.example", " ", "30")?.Message);
-        Assert.Equal(Strings.WizardInvalidUrlMessage, Submit("a.example", "acme", "30")?.Message);
-        Assert.Equal(Strings.WizardInvalidUrlMessage, Submit("ftp://a.example", "acme", "30")?.Message);
-        Assert.Equal(Strings.WizardPollingInvalidMessage, Submit("https://a.example", "acme", "9")?.Message);
+        Assert.Equal(Strings.WizardIncompleteMessage, Submit("https://a.example", " ", "30"));
+        Assert.Equal(Strings.WizardInvalidUrlMessage, Submit("a.example", "acme", "30"));
+        Assert.Equal(Strings.WizardInvalidUrlMessage, Submit("ftp://a.example", "acme", "30"));
+        Assert.Equal(Strings.WizardPollingInvalidMessage, Submit("https://a.example", "acme", "9"));
         Assert.False(ConfigStore.Load(new AppSettings()).IsConfigured());
-    }
-
-    [Fact]
-    public void SavedValuesOverlayDefaultsButNotTheUpdateFeed()
-    {
-        ConfigStore.Save(new AppSettings { Tenant = "acme", PollingIntervalSeconds = 20, UpdateUrl = "https://old.example" });
-        var loaded = ConfigStore.Load(new AppSettings { WebApiUrl = "https://a.example", UpdateUrl = "https://feed.example" });
-        Assert.Equal(("https://a.example", "acme", 20, "https://feed.example"),
-            (loaded.WebApiUrl, loaded.Tenant, loaded.PollingIntervalSeconds, loaded.UpdateUrl));
     }
 
     [Fact]

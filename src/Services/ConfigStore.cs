@@ -1,36 +1,23 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Microsoft.Extensions.Configuration;
-using Serilog;
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.Services;
 
-/// <summary>
-/// Impostazioni dell'utente in LocalAppData/VendorPortal.TrayNotifier/settings.json.
-/// </summary>
+// Impostazioni dell'utente in LocalAppData/VendorPortal.TrayNotifier/settings.json.
 public static class ConfigStore
 {
-    private static readonly JsonSerializerOptions Options = new()
-    {
-        WriteIndented = true,
-        DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull
-    };
+    private static readonly JsonSerializerOptions Options = new() { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
 
     public static string DataFolder => Path.Combine(
-        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-        "VendorPortal.TrayNotifier");
+        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VendorPortal.TrayNotifier");
 
     private static string FilePath => Path.Combine(DataFolder, "settings.json");
 
-    /// <summary>
-    /// I default sovrascritti da quanto salvato dall'utente.
-    /// </summary>
+    // I default sovrascritti da quanto salvato.
     public static AppSettings Load(AppSettings defaults)
     {
-        new ConfigurationBuilder()
-            .AddJsonFile(FilePath, optional: true, reloadOnChange: false)
-            .Build()
-            .Bind(defaults);
+        new ConfigurationBuilder().AddJsonFile(FilePath, optional: true).Build().Bind(defaults);
         return defaults;
     }
 
@@ -38,6 +25,5 @@ public static class ConfigStore
     {
         Directory.CreateDirectory(DataFolder);
         File.WriteAllText(FilePath, JsonSerializer.Serialize(settings, Options));
-        Log.Information("Impostazioni salvate in {Path}", FilePath);
     }
 }

@@ -1,38 +1,24 @@
-using Serilog;
 using Velopack;
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.Services;
 
 public static class VelopackUpdater
 {
-    /// <summary>
-    /// Controllo in background: scarica l'aggiornamento, Velopack lo applica al prossimo avvio.
-    /// Non lancia mai eccezioni.
-    /// </summary>
+    // In background: scarica l'aggiornamento, Velopack lo applica al prossimo avvio. Non lancia.
     public static async Task CheckAndDownloadAsync(string? updateUrl)
     {
         try
         {
-            if (string.IsNullOrWhiteSpace(updateUrl))
+            var manager = string.IsNullOrWhiteSpace(updateUrl) ? null : new UpdateManager(updateUrl!);
+            if (manager is not { IsInstalled: true })
             {
-                Log.Information("UpdateUrl assente: nessun controllo aggiornamenti.");
-                return;
-            }
-            var manager = new UpdateManager(updateUrl!);
-            if (!manager.IsInstalled)
-            {
-                Log.Information("Non installato da Velopack: nessun controllo aggiornamenti.");
+                Log.Information("Nessun UpdateUrl o non installato da Velopack: niente aggiornamenti.");
                 return;
             }
             var update = await manager.CheckForUpdatesAsync();
-            if (update == null)
-            {
-                Log.Information("Nessun aggiornamento disponibile.");
-                return;
-            }
+            if (update == null) return;
             await manager.DownloadUpdatesAsync(update);
-            Log.Information("Aggiornamento v{Ver} scaricato: applicato al prossimo avvio.",
-                update.TargetFullRelease.Version);
+            Log.Information("Aggiornamento v{Ver} scaricato.", update.TargetFullRelease.Version);
         }
         catch (Exception ex)
         {

@@ -1,6 +1,3 @@
-using Privitix.VendorPortal.WebChat.TrayNotifier.Localization;
-using Privitix.VendorPortal.WebChat.TrayNotifier.Services;
-
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.UI;
 
 public class SetupWizardForm : Form
@@ -19,47 +16,38 @@ public class SetupWizardForm : Form
         _polling.Text = settings.PollingIntervalSeconds.ToString();
         var save = new Button { Text = Strings.WizardSaveButton, AutoSize = true };
         var cancel = new Button { Text = Strings.WizardCancelButton, AutoSize = true, DialogResult = DialogResult.Cancel };
-        save.Click += (_, _) => OnSave();
+        save.Click += (_, _) =>
+        {
+            if (TrySave() is { } error) MessageBox.Show(error.Message, error.Title);
+            else DialogResult = DialogResult.OK;
+        };
         var buttons = new FlowLayoutPanel { AutoSize = true };
         buttons.Controls.AddRange(new Control[] { save, cancel });
         var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true };
         layout.Controls.AddRange(new Control[]
         {
-            Caption(Strings.WizardIntro), Caption(Strings.WizardWebApiLabel), _webApiUrl,
-            Caption(Strings.WizardTenantLabel), _tenant, Caption(Strings.WizardPollingLabel), _polling, buttons
+            Caption(Strings.WizardIntro), Caption(Strings.WizardWebApiLabel), _webApiUrl, Caption(Strings.WizardTenantLabel),
+            _tenant, Caption(Strings.WizardPollingLabel), _polling, buttons
         });
         Controls.Add(layout);
-
-        static Label Caption(string text) => new() { Text = text, AutoSize = true, MaximumSize = new Size(400, 0) };
         AcceptButton = save;
         CancelButton = cancel;
     }
 
-    /// <summary>
-    /// Valida e salva; null se salvato, altrimenti titolo e messaggio dell'errore.
-    /// </summary>
+    internal static Label Caption(string text) => new() { Text = text, AutoSize = true, MaximumSize = new Size(400, 0) };
+
+    // Valida e salva; se non valido, titolo e messaggio dell'errore.
     internal (string Title, string Message)? TrySave()
     {
         var url = _webApiUrl.Text.Trim();
         var tenant = _tenant.Text.Trim();
-        if (url.Length == 0 || tenant.Length == 0)
-            return (Strings.WizardIncompleteTitle, Strings.WizardIncompleteMessage);
+        if (url.Length == 0 || tenant.Length == 0) return (Strings.WizardIncompleteTitle, Strings.WizardIncompleteMessage);
         if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
             return (Strings.WizardInvalidUrlTitle, Strings.WizardInvalidUrlMessage);
         if (!int.TryParse(_polling.Text.Trim(), out var seconds) || seconds < 10)
             return (Strings.WizardPollingInvalidTitle, Strings.WizardPollingInvalidMessage);
-        _settings.WebApiUrl = url;
-        _settings.Tenant = tenant;
-        _settings.PollingIntervalSeconds = seconds;
+        (_settings.WebApiUrl, _settings.Tenant, _settings.PollingIntervalSeconds) = (url, tenant, seconds);
         ConfigStore.Save(_settings);
         return null;
-    }
-
-    private void OnSave()
-    {
-        if (TrySave() is not { } error)
-            DialogResult = DialogResult.OK;
-        else
-            MessageBox.Show(this, error.Message, error.Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 }

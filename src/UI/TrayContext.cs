@@ -1,7 +1,4 @@
 using System.Diagnostics;
-using Privitix.VendorPortal.WebChat.TrayNotifier.Localization;
-using Privitix.VendorPortal.WebChat.TrayNotifier.Services;
-using Serilog;
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.UI;
 
@@ -21,6 +18,7 @@ public class TrayContext : ApplicationContext
         {
             _status,
             new ToolStripSeparator(),
+            new ToolStripMenuItem(Strings.MenuReactivate, null, (_, _) => Reactivate()),
             autoStart,
             new ToolStripMenuItem(Strings.MenuConfigure, null, (_, _) => Configure()),
             new ToolStripMenuItem(Strings.MenuOpenDataFolder, null, (_, _) => Open(ConfigStore.DataFolder)),
@@ -30,11 +28,56 @@ public class TrayContext : ApplicationContext
         });
         _icon = new NotifyIcon
         {
-            Icon = new Icon(Path.Combine(AppContext.BaseDirectory, "Resources", "tray.ico")),
-            ContextMenuStrip = menu,
-            Visible = true
+            Icon = new Icon(Path.Combine(AppContext.BaseDirectory, "Resources", "tray.ico")), ContextMenuStrip = menu, Visible = true
         };
         ShowState();
+        // Dentro Application.Run: un ExitThread prima non verrebbe sentito.
+        Application.Idle += OnStarted;
+    }
+
+    private async void OnStarted(object? sender, EventArgs e)
+    {
+        Application.Idle -= OnStarted;
+        if (_settings.DeviceToken != null) return;
+        try
+        {
+            if (!await PairAsync()) Quit(Strings.ActivationFailedMessage);
+        }
+        catch (Exception ex)
+        {
+            Quit(Strings.RegistrationFailedMessage(ex.Message));
+        }
+    }
+
+    // Registra (senza codice salvato) e mostra l'abbinamento; true se attivato.
+    private async Task<bool> PairAsync()
+    {
+        using var form = new PairingForm(_settings);
+        if (_settings.DeviceCode == null) await form.RegisterAsync();
+        return form.ShowDialog() == DialogResult.OK;
+    }
+
+    private void Quit(string message)
+    {
+        Log.Warning("Attivazione non riuscita: {Message}", message);
+        MessageBox.Show(message, Strings.ActivationFailedTitle);
+        ExitThread();
+    }
+
+    private async void Reactivate()
+    {
+        if (MessageBox.Show(Strings.ReactivateConfirmMessage, Strings.ReactivateConfirmTitle, MessageBoxButtons.YesNo) != DialogResult.Yes)
+            return;
+        _settings.DeviceToken = _settings.DeviceCode = _settings.DeviceSecret = null;
+        ConfigStore.Save(_settings);
+        try
+        {
+            if (!await PairAsync()) Quit(Strings.ActivationFailedMessage);
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(Strings.ReactivationFailedMessage(ex.Message), Strings.ReactivationStartedTitle);
+        }
     }
 
     private void ShowState()
@@ -45,14 +88,8 @@ public class TrayContext : ApplicationContext
 
     private static void ToggleAutoStart(ToolStripMenuItem item)
     {
-        try
-        {
-            if (item.Checked) AutoStartManager.Disable(); else AutoStartManager.Enable();
-        }
-        catch (Exception ex)
-        {
-            Log.Warning(ex, "Modifica autostart fallita");
-        }
+        if (item.Checked) AutoStartManager.Disable();
+        else AutoStartManager.Enable();
         item.Checked = AutoStartManager.IsEnabled();
     }
 
@@ -60,8 +97,7 @@ public class TrayContext : ApplicationContext
     {
         using var wizard = new SetupWizardForm(_settings);
         if (wizard.ShowDialog() != DialogResult.OK) return;
-        MessageBox.Show(Strings.ConfigSavedMessage, Strings.ConfigSavedTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
-        Log.Information("Configurazione salvata: riavvio.");
+        MessageBox.Show(Strings.ConfigSavedMessage, Strings.ConfigSavedTitle);
         _icon.Visible = false;
         Application.Restart();
     }
