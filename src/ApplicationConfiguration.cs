@@ -1,8 +1,6 @@
 namespace Privitix.VendorPortal.WebChat.TrayNotifier;
 
-/// <summary>
-/// Generato solo da .NET 6+: su net48 lo teniamo qui.
-/// </summary>
+// Generato solo da .NET 6+: su net48 lo teniamo qui.
 internal static class ApplicationConfiguration
 {
     public static void Initialize()

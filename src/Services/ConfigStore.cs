@@ -4,7 +4,7 @@ using Microsoft.Extensions.Configuration;
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.Services;
 
-// Impostazioni dell'utente in LocalAppData/VendorPortal.TrayNotifier/settings.json.
+// Impostazioni dell'utente in LocalAppData/VendorPortal.TrayNotifier/settings.json, sopra i default.
 public static class ConfigStore
 {
     private static readonly JsonSerializerOptions Options = new() { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
@@ -14,7 +14,6 @@ public static class ConfigStore
 
     private static string FilePath => Path.Combine(DataFolder, "settings.json");
 
-    // I default sovrascritti da quanto salvato.
     public static AppSettings Load(AppSettings defaults)
     {
         new ConfigurationBuilder().AddJsonFile(FilePath, optional: true).Build().Bind(defaults);

@@ -4,25 +4,40 @@ namespace Privitix.VendorPortal.WebChat.TrayNotifier.Services;
 
 public static class VelopackUpdater
 {
-    // In background: scarica l'aggiornamento, Velopack lo applica al prossimo avvio. Non lancia.
-    public static async Task CheckAndDownloadAsync(string? updateUrl)
+    // All'avvio, in background: scarica soltanto; Velopack applica l'aggiornamento al prossimo avvio.
+    public static Task CheckAndDownloadAsync(string? updateUrl) =>
+        RunInteractiveAsync(updateUrl, text => Log.Information("Aggiornamenti: {Text}", text), applyAndRestart: false);
+
+    // Riporta i testi di avanzamento e dà l'esito; non lancia mai.
+    public static async Task<InteractiveUpdateOutcome> RunInteractiveAsync(string? updateUrl, Action<string> report, bool applyAndRestart = true)
     {
         try
         {
-            var manager = string.IsNullOrWhiteSpace(updateUrl) ? null : new UpdateManager(updateUrl!);
-            if (manager is not { IsInstalled: true })
+            var manager = new UpdateManager(updateUrl!);
+            if (!manager.IsInstalled)
             {
-                Log.Information("Nessun UpdateUrl o non installato da Velopack: niente aggiornamenti.");
-                return;
+                report(Strings.UpdateNotInstalled);
+                return InteractiveUpdateOutcome.NotInstalled;
             }
             var update = await manager.CheckForUpdatesAsync();
-            if (update == null) return;
+            if (update == null)
+            {
+                report(Strings.UpdateNoneAvailable(manager.CurrentVersion!.ToString()));
+                return InteractiveUpdateOutcome.AlreadyLatest;
+            }
+            report(Strings.UpdateDownloading(update.TargetFullRelease.Version.ToString()));
             await manager.DownloadUpdatesAsync(update);
-            Log.Information("Aggiornamento v{Ver} scaricato.", update.TargetFullRelease.Version);
+            if (applyAndRestart)
+            {
+                report(Strings.UpdateApplyingRestart);
+                manager.ApplyUpdatesAndRestart(update);
+            }
+            return InteractiveUpdateOutcome.Restarted;
         }
         catch (Exception ex)
         {
-            Log.Warning(ex, "Controllo aggiornamenti fallito");
+            report(Strings.UpdateError(ex.Message));
+            return InteractiveUpdateOutcome.Error;
         }
     }
 }

@@ -15,23 +15,17 @@ public class PairingForm : Form
         _code.Text = settings.DeviceCode;
         Text = Strings.PairingTitle;
         ClientSize = new Size(420, 200);
-        StartPosition = FormStartPosition.CenterScreen;
         var copy = new Button { Text = Strings.PairingCopyButton, AutoSize = true };
         copy.Click += (_, _) => Clipboard.SetText(_code.Text);
-        var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, Dock = DockStyle.Fill };
-        layout.Controls.AddRange(new Control[]
-        {
-            SetupWizardForm.Caption(Strings.PairingIntro(settings.Tenant ?? "")), _code, copy,
-            SetupWizardForm.Caption(Strings.PairingHint), _status
-        });
-        Controls.Add(layout);
+        Controls.Add(SetupWizardForm.Stack(SetupWizardForm.Caption(Strings.PairingIntro(settings.Tenant ?? "")), _code, copy,
+            SetupWizardForm.Caption(Strings.PairingHint), _status));
         Shown += async (_, _) =>
         {
             while (Visible && await PollAsync()) await Task.Delay(3000);
         };
     }
 
-    // Registra il dispositivo, salva codice e secret e mostra il codice; lancia se fallisce.
+    // Registra, salva e mostra il codice; lancia se fallisce.
     public async Task RegisterAsync()
     {
         (_settings.DeviceCode, _settings.DeviceSecret) = await _client.RegisterAsync();
@@ -43,20 +37,10 @@ public class PairingForm : Form
     private async Task<bool> PollAsync()
     {
         var (result, detail) = await _client.PollActivationAsync();
-        _status.Text = result switch
-        {
-            ActivationPollResult.Pending => Strings.PairingWaitingAdmin,
-            ActivationPollResult.Activated => Strings.PairingActivated,
-            ActivationPollResult.Revoked => Strings.PairingRevoked,
-            ActivationPollResult.NotFound => Strings.PairingNotFound,
-            ActivationPollResult.SecretMismatch => Strings.PairingSecretMismatch,
-            _ => Strings.PairingConnectionError(detail ?? "")
-        };
         switch (result)
         {
-            case ActivationPollResult.Revoked:
-                return false;
             case ActivationPollResult.Activated:
+                _status.Text = Strings.PairingActivated;
                 _settings.DeviceToken = detail;
                 ConfigStore.Save(_settings);
                 if (WindowState == FormWindowState.Minimized) WindowState = FormWindowState.Normal;
@@ -64,11 +48,16 @@ public class PairingForm : Form
                 await Task.Delay(1500);
                 DialogResult = DialogResult.OK;
                 return false;
+            case ActivationPollResult.Revoked:
+                _status.Text = Strings.PairingRevoked;
+                return false;
             case ActivationPollResult.NotFound or ActivationPollResult.SecretMismatch:
+                _status.Text = result == ActivationPollResult.NotFound ? Strings.PairingNotFound : Strings.PairingSecretMismatch;
                 try { await RegisterAsync(); }
                 catch (Exception ex) { _status.Text = Strings.PairingConnectionError(ex.Message); }
-                break;
+                return true;
         }
+        _status.Text = result == ActivationPollResult.Pending ? Strings.PairingWaitingAdmin : Strings.PairingConnectionError(detail ?? "");
         return true;
     }
 }

@@ -9,11 +9,9 @@ public class SetupWizardForm : Form
     {
         _settings = settings;
         Text = Strings.WizardTitle;
-        AutoSize = true;
+        ClientSize = new Size(420, 185);
         StartPosition = FormStartPosition.CenterScreen;
-        _webApiUrl.Text = settings.WebApiUrl;
-        _tenant.Text = settings.Tenant;
-        _polling.Text = settings.PollingIntervalSeconds.ToString();
+        (_webApiUrl.Text, _tenant.Text, _polling.Text) = (settings.WebApiUrl, settings.Tenant, settings.PollingIntervalSeconds.ToString());
         var save = new Button { Text = Strings.WizardSaveButton, AutoSize = true };
         var cancel = new Button { Text = Strings.WizardCancelButton, AutoSize = true, DialogResult = DialogResult.Cancel };
         save.Click += (_, _) =>
@@ -23,24 +21,25 @@ public class SetupWizardForm : Form
         };
         var buttons = new FlowLayoutPanel { AutoSize = true };
         buttons.Controls.AddRange(new Control[] { save, cancel });
-        var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true };
-        layout.Controls.AddRange(new Control[]
-        {
-            Caption(Strings.WizardIntro), Caption(Strings.WizardWebApiLabel), _webApiUrl, Caption(Strings.WizardTenantLabel),
-            _tenant, Caption(Strings.WizardPollingLabel), _polling, buttons
-        });
-        Controls.Add(layout);
+        Controls.Add(Stack(Caption(Strings.WizardIntro), Caption(Strings.WizardWebApiLabel), _webApiUrl,
+            Caption(Strings.WizardTenantLabel), _tenant, Caption(Strings.WizardPollingLabel), _polling, buttons));
         AcceptButton = save;
         CancelButton = cancel;
     }
 
     internal static Label Caption(string text) => new() { Text = text, AutoSize = true, MaximumSize = new Size(400, 0) };
 
+    internal static FlowLayoutPanel Stack(params Control[] controls)
+    {
+        var panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, Dock = DockStyle.Fill };
+        panel.Controls.AddRange(controls);
+        return panel;
+    }
+
     // Valida e salva; se non valido, titolo e messaggio dell'errore.
     internal (string Title, string Message)? TrySave()
     {
-        var url = _webApiUrl.Text.Trim();
-        var tenant = _tenant.Text.Trim();
+        var (url, tenant) = (_webApiUrl.Text.Trim(), _tenant.Text.Trim());
         if (url.Length == 0 || tenant.Length == 0) return (Strings.WizardIncompleteTitle, Strings.WizardIncompleteMessage);
         if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
             return (Strings.WizardInvalidUrlTitle, Strings.WizardInvalidUrlMessage);

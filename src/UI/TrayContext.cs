@@ -7,17 +7,29 @@ public class TrayContext : ApplicationContext
     private readonly AppSettings _settings;
     internal readonly NotifyIcon _icon;
     internal readonly ToolStripMenuItem _status = new() { Enabled = false };
+    private readonly PortalClient _client;
+    private PollState _state;
+    private int _unread;
+    internal string? _chatUrl;
 
     public TrayContext(AppSettings settings)
     {
         _settings = settings;
+        _client = new PortalClient(settings);
         var autoStart = new ToolStripMenuItem(Strings.MenuStartWithWindows) { Checked = AutoStartManager.IsEnabled() };
-        autoStart.Click += (_, _) => ToggleAutoStart(autoStart);
+        autoStart.Click += (_, _) =>
+        {
+            if (autoStart.Checked) AutoStartManager.Disable();
+            else AutoStartManager.Enable();
+            autoStart.Checked = AutoStartManager.IsEnabled();
+        };
         var menu = new ContextMenuStrip();
         menu.Items.AddRange(new ToolStripItem[]
         {
             _status,
             new ToolStripSeparator(),
+            new ToolStripMenuItem(Strings.MenuOpenChat, null, (_, _) => OpenChat()),
+            new ToolStripMenuItem(Strings.MenuCheckForUpdates, null, (_, _) => ShowUpdate()),
             new ToolStripMenuItem(Strings.MenuReactivate, null, (_, _) => Reactivate()),
             autoStart,
             new ToolStripMenuItem(Strings.MenuConfigure, null, (_, _) => Configure()),
@@ -38,18 +50,58 @@ public class TrayContext : ApplicationContext
     private async void OnStarted(object? sender, EventArgs e)
     {
         Application.Idle -= OnStarted;
-        if (_settings.DeviceToken != null) return;
         try
         {
-            if (!await PairAsync()) Quit(Strings.ActivationFailedMessage);
+            if (_settings.DeviceToken == null && !await PairAsync()) Quit(Strings.ActivationFailedMessage);
         }
         catch (Exception ex)
         {
             Quit(Strings.RegistrationFailedMessage(ex.Message));
         }
+        // Un giro alla volta sul thread UI; senza token si salta.
+        while (true)
+        {
+            if (_settings.DeviceToken != null) await PollAsync();
+            await Task.Delay(_settings.PollingIntervalSeconds * 1000);
+        }
     }
 
-    // Registra (senza codice salvato) e mostra l'abbinamento; true se attivato.
+    internal async Task PollAsync()
+    {
+        var (state, unread, chatUrl) = await _client.GetUnreadAsync();
+        if (state == PollState.Ok)
+        {
+            if (unread > _unread) Notify(Strings.ToastUnreadTitle, unread == 1 ? Strings.ToastUnreadOne : Strings.ToastUnreadMany(unread));
+            (_unread, _chatUrl) = (unread, chatUrl);
+        }
+        else if (state == PollState.TokenInvalid && _state != PollState.TokenInvalid)
+        {
+            Notify(Strings.ToastTokenInvalidTitle, Strings.TokenInvalidBalloon);
+        }
+        _state = state;
+        ShowState();
+    }
+
+    private void Notify(string title, string text)
+    {
+        (_icon.BalloonTipTitle, _icon.BalloonTipText) = (title, text);
+        _icon.ShowBalloonTip(10000);
+    }
+
+    private void OpenChat()
+    {
+        if (_chatUrl == null) MessageBox.Show(Strings.ChatUrlNotReady, Strings.AppTitle);
+        else Open(_chatUrl);
+    }
+
+    // Una sola finestra di aggiornamento alla volta.
+    private void ShowUpdate()
+    {
+        if (Application.OpenForms.OfType<UpdateForm>().FirstOrDefault() is { } open) open.Activate();
+        else new UpdateForm(_settings.UpdateUrl).Show();
+    }
+
+    // Registra se serve e mostra l'abbinamento; true se attivato.
     private async Task<bool> PairAsync()
     {
         using var form = new PairingForm(_settings);
@@ -59,7 +111,6 @@ public class TrayContext : ApplicationContext
 
     private void Quit(string message)
     {
-        Log.Warning("Attivazione non riuscita: {Message}", message);
         MessageBox.Show(message, Strings.ActivationFailedTitle);
         ExitThread();
     }
@@ -82,15 +133,17 @@ public class TrayContext : ApplicationContext
 
     private void ShowState()
     {
-        _icon.Text = Strings.TooltipNoState(_settings.Tenant ?? "");
-        _status.Text = Strings.MenuStatusFormat(Strings.MenuStatusLabel, Strings.MenuStatusWaiting);
-    }
-
-    private static void ToggleAutoStart(ToolStripMenuItem item)
-    {
-        if (item.Checked) AutoStartManager.Disable();
-        else AutoStartManager.Enable();
-        item.Checked = AutoStartManager.IsEnabled();
+        var tenant = _settings.Tenant ?? "";
+        var (tooltip, status) = _state switch
+        {
+            PollState.Ok => (Strings.TooltipUnread(tenant, _unread), Strings.MenuStatusConnected),
+            PollState.NetworkError => (Strings.TooltipNetworkError(tenant), Strings.MenuStatusNetworkError),
+            PollState.TokenInvalid => (Strings.TooltipTokenInvalid(tenant), Strings.MenuStatusTokenInvalid),
+            _ => (Strings.TooltipNoState(tenant), Strings.MenuStatusWaiting)
+        };
+        // NotifyIcon.Text: massimo 63 caratteri su .NET Framework.
+        _icon.Text = tooltip.Length > 63 ? tooltip.Substring(0, 63) : tooltip;
+        _status.Text = Strings.MenuStatusFormat(Strings.MenuStatusLabel, status);
     }
 
     private void Configure()
@@ -112,11 +165,5 @@ public class TrayContext : ApplicationContext
     {
         _icon.Visible = false;
         base.ExitThreadCore();
-    }
-
-    protected override void Dispose(bool disposing)
-    {
-        if (disposing) _icon.Dispose();
-        base.Dispose(disposing);
     }
 }

@@ -2,12 +2,12 @@
 
 namespace Privitix.VendorPortal.WebChat.TrayNotifier.Tests;
 
-public class SetupTests
+public class LocalTests
 {
     // Cartella dati dei test, non quella dell'utente (Mono legge XDG_DATA_HOME).
-    static SetupTests() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "traynotifier-tests"));
+    static LocalTests() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "traynotifier-tests"));
 
-    public SetupTests() => File.Delete(Path.Combine(ConfigStore.DataFolder, "settings.json"));
+    public LocalTests() => File.Delete(Path.Combine(ConfigStore.DataFolder, "settings.json"));
 
     private static string? Submit(string url, string tenant, string polling)
     {
@@ -44,5 +44,14 @@ public class SetupTests
         AutoStartManager.Disable();
         Assert.False(AutoStartManager.IsEnabled());
         if (wasEnabled) AutoStartManager.Enable();
+    }
+
+    [Fact]
+    public async Task UpdateWindowSaysNotInstalledWhenVelopackDidNotInstallTheProgram()
+    {
+        Velopack.VelopackApp.Build().Run();
+        using var window = new UpdateForm("https://updates.vendorportal.example/tray");
+        Assert.Equal(InteractiveUpdateOutcome.NotInstalled, await window.UpdateAsync());
+        Assert.Equal(Strings.UpdateNotInstalled, window._status.Text);
     }
 }
