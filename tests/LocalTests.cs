@@ -11,7 +11,7 @@ public class LocalTests
 
     private static string? Submit(string url, string tenant, string polling)
     {
-        using var wizard = new SetupWizardForm(new AppSettings());
+        using var wizard = new SetupWizardForm(new AppSettings { UpdateUrl = "https://old.example" });
         (wizard._webApiUrl.Text, wizard._tenant.Text, wizard._polling.Text) = (url, tenant, polling);
         return wizard.TrySave()?.Message;
     }
