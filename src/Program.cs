@@ -108,7 +108,7 @@ internal static class Program
             Log.Fatal(ex, "Errore fatale all'avvio");
             MessageBox.Show(
                 $"Errore fatale: {ex.Message}",
-                "VendorPortal Tray Notifier",
+                Strings.AppTitle,
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
             return 2;
         }
