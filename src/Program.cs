@@ -107,7 +107,7 @@ internal static class Program
         {
             Log.Fatal(ex, "Errore fatale all'avvio");
             MessageBox.Show(
-                $"Errore fatale: {ex.Message}",
+                Strings.FatalErrorMessage(ex.Message),
                 Strings.AppTitle,
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
             return 2;
